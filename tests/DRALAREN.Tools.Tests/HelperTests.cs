@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
 using System.Reflection;
+using System.Resources;
 using DRALAREN.Tools.Collections;
 using Microsoft.Win32;
 using Xunit;
@@ -40,6 +41,27 @@ namespace DRALAREN.Tools.Tests
             Assert.Equal("Row counts do not match (1 vs 2).", message);
             Assert.False(DataHelper.CompareDataTables(Table(2, "a,b", "c,d"), Table(2, "a,b", "c,x"), out message));
             Assert.Equal("Row 2, Column 2 does not match.", message);
+        }
+
+        [Fact]
+        public void ErrorHandler_FormatsResourceMessagesAndKeepsTheLastError()
+        {
+            ErrorHandler handler = new ErrorHandler(new ResourceManager("DRALAREN.Tools.Resources", typeof(TextParser).Assembly));
+            handler.SetLastError(3, "Xyz");
+            Assert.True(handler.ErrorOccurred());
+            Assert.Equal("3: Unknown FormatType: Xyz", handler.GetLastError());
+            Assert.False(handler.ErrorOccurred());
+
+            handler.SetLastError(99);
+            Assert.Equal("Unknown Error Message: Error number 99.", handler.GetLastError());
+
+            Exception e = Assert.Throws<Exception>(() => handler.ThrowException(1, "a.csv"));
+            Assert.Equal("1: File Does Not Exist: a.csv", e.Message);
+            Assert.Equal(e.Message, handler.GetLastErrorWithoutReset());
+
+            ErrorHandler noManager = new ErrorHandler(null);
+            noManager.SetLastError(1);
+            Assert.Equal("Error Handler Manager not initialized.  Error number 1.", noManager.GetLastError());
         }
 
         [Fact]

@@ -64,6 +64,20 @@ namespace DRALAREN.Tools.Tests
         }
 
         [Fact]
+        public void Parse_ErrorsThrowTheirResourceMessages()
+        {
+            string missing = Path.Combine(m_folder, "missing.csv");
+            Exception e = Assert.Throws<Exception>(() => TextParserFactory.CreateTextParserFormat("csv").Parse(missing));
+            Assert.Equal("File Does Not Exist: " + missing, e.Message);
+
+            string path = Write("rows.csv", "a,b\nc,d\ne,f,g\n");
+            ITextParser parser = TextParserFactory.CreateTextParserFormat("csv");
+            parser.SetParseHeaderRow(true);
+            e = Assert.Throws<Exception>(() => parser.Parse(path));
+            Assert.Equal("Parameter Mismatch Error:  Header Row Was Not Specified in File: " + path, e.Message);
+        }
+
+        [Fact]
         public void GenerateCSVFile_WritesHeaderThenAppendsRows_AndParsesBack()
         {
             DataTable dt = new DataTable();
