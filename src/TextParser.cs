@@ -185,10 +185,8 @@ namespace DRALAREN.Tools
                                 }
                                 else
                                 {
-                                    // dataRow counts unfiltered rows and line counts every line
-                                    // read, so the two numbers differ once rows are filtered.
                                     throw (new Exception(string.Format(Resources.Error_2,
-                                        filePath, dataRow + 1, line + 1)));
+                                        filePath, numberFieldsInRows, line + 1)));
                                 }
                             }
                         }

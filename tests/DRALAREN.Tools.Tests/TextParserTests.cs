@@ -75,6 +75,10 @@ namespace DRALAREN.Tools.Tests
             parser.SetParseHeaderRow(true);
             e = Assert.Throws<Exception>(() => parser.Parse(path));
             Assert.Equal("Parameter Mismatch Error:  Header Row Was Not Specified in File: " + path, e.Message);
+
+            e = Assert.Throws<Exception>(() => TextParserFactory.CreateTextParserFormat("csv").Parse(path));
+            Assert.StartsWith("Unexpected Number of Columns in File: " + path + ".", e.Message);
+            Assert.Contains("Expected 2 columns on line 3", e.Message);
         }
 
         [Fact]
