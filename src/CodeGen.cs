@@ -29,10 +29,10 @@ namespace DRALAREN.Tools
             
             CompilerParameters parameters = new CompilerParameters();
             // These references are always added; assemblies named in the XML are appended to them.
-            parameters.ReferencedAssemblies.Add("system.dll");
-            parameters.ReferencedAssemblies.Add("system.xml.dll");
-            parameters.ReferencedAssemblies.Add("system.data.dll");
-            parameters.ReferencedAssemblies.Add("system.windows.forms.dll");
+            parameters.ReferencedAssemblies.Add("System.dll");
+            parameters.ReferencedAssemblies.Add("System.Xml.dll");
+            parameters.ReferencedAssemblies.Add("System.Data.dll");
+            parameters.ReferencedAssemblies.Add("System.Windows.Forms.dll");
 
             string usingTokens = "";
             if (assemblyNodes != null)
