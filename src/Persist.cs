@@ -70,9 +70,13 @@ namespace DRALAREN.Tools
             {
                 m_bUseXmlDecl = bUseXmlDecl;
             }
-            // Never write <?xml ...?>
+            // Write <?xml ...?> only when bUseXmlDecl was true
             public override void WriteStartDocument()
             {
+                if (m_bUseXmlDecl)
+                {
+                    base.WriteStartDocument();
+                }
             }
         }
 

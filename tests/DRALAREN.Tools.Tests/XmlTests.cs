@@ -1,11 +1,18 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Xml;
 using Xunit;
 
 namespace DRALAREN.Tools.Tests
 {
+    public class Point
+    {
+        public int X { get; set; }
+        public string Name { get; set; }
+    }
+
     public class XmlTests
     {
         [Fact]
@@ -52,6 +59,41 @@ namespace DRALAREN.Tools.Tests
             Assert.Equal(new[] { "100", "10", "9" }, Sorted(new XmlIntSorter("i", ListSortDirection.Descending), "i"));
             Assert.Equal(new[] { "a", "b", "c" }, Sorted(new XmlStringSorter("s", ListSortDirection.Ascending), "s"));
             Assert.Equal(new[] { "c", "b", "a" }, Sorted(new XmlStringSorter("s", ListSortDirection.Descending), "s"));
+        }
+
+        [Fact]
+        public void SerializeObjectString_WritesDeclarationOnlyWhenAsked_AndRoundTrips()
+        {
+            Point point = new Point { X = 3, Name = "p" };
+            string withDecl = (string)Persist.SerializeObjectString(null, point, typeof(Point), true);
+            string withoutDecl = (string)Persist.SerializeObjectString(null, point, typeof(Point), false);
+
+            Assert.StartsWith("<?xml", withDecl);
+            Assert.DoesNotContain("<?xml", withoutDecl);
+            foreach (string xml in new[] { withDecl, withoutDecl })
+            {
+                Point back = (Point)Persist.SerializeObjectString(xml, null, typeof(Point), false);
+                Assert.Equal(3, back.X);
+                Assert.Equal("p", back.Name);
+            }
+        }
+
+        [Fact]
+        public void SerializeObjectFile_RoundTripsThroughFile_AndEmptyNameReturnsNull()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                Assert.Null(Persist.SerializeObjectFile(path, new Point { X = 4, Name = "f" }, typeof(Point)));
+                Point back = (Point)Persist.SerializeObjectFile(path, null, typeof(Point));
+                Assert.Equal(4, back.X);
+                Assert.Equal("f", back.Name);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+            Assert.Null(Persist.SerializeObjectFile("", null, typeof(Point)));
         }
     }
 }
