@@ -33,8 +33,9 @@ namespace DRALAREN.Tools
 
             // Create dynamic child controls
 			int nMaxLabelWidth = 0;
-            foreach (string strLabel in arLabels)
-                nMaxLabelWidth = (int)Math.Ceiling((float)Math.Max(nMaxLabelWidth, CreateGraphics().MeasureString(strLabel, Font).Width));
+            using (Graphics graphics = CreateGraphics())
+                foreach (string strLabel in arLabels)
+                    nMaxLabelWidth = (int)Math.Ceiling((float)Math.Max(nMaxLabelWidth, graphics.MeasureString(strLabel, Font).Width));
             SuspendLayout();
             const int nLeftBorder = 8;
             const int nTopBorder = 8;

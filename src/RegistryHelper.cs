@@ -26,15 +26,15 @@ namespace DRALAREN.Tools
             {
                 // Opening for write needs rights to the key; an access failure lands in the catch
                 // and returns false.
-                RegistryKey regKey = Registry.LocalMachine.OpenSubKey(registryPath, true);
-                if (regKey != null)
-                {
-                    // Save the current data time
-                    originalValue = regKey.GetValue(registryKeyName) as string;
-                    // Write out the new data time
-                    regKey.SetValue(registryKeyName, newValue, RegistryValueKind.String);
-                    return true;
-                }
+                using (RegistryKey regKey = Registry.LocalMachine.OpenSubKey(registryPath, true))
+                    if (regKey != null)
+                    {
+                        // Save the current data time
+                        originalValue = regKey.GetValue(registryKeyName) as string;
+                        // Write out the new data time
+                        regKey.SetValue(registryKeyName, newValue, RegistryValueKind.String);
+                        return true;
+                    }
             }
             catch (Exception)
             {
@@ -53,11 +53,11 @@ namespace DRALAREN.Tools
         {
             try
             {
-                RegistryKey regKey = Registry.LocalMachine.OpenSubKey(registryPath, false);
-                if (regKey != null)
-                {
-                    return regKey.GetValue(registryKeyName) as string;
-                }
+                using (RegistryKey regKey = Registry.LocalMachine.OpenSubKey(registryPath, false))
+                    if (regKey != null)
+                    {
+                        return regKey.GetValue(registryKeyName) as string;
+                    }
             }
             catch (Exception)
             {
@@ -77,14 +77,14 @@ namespace DRALAREN.Tools
         {
             try
             {
-                RegistryKey regKey = Registry.LocalMachine.OpenSubKey(registryPath, false);
-                if (regKey != null)
-                {
-                    // The cast throws for a missing or non-integer value; the catch turns that
-                    // into false with value left unchanged.
-                    value = (int)regKey.GetValue(registryKeyName);
-                    return true;
-                }
+                using (RegistryKey regKey = Registry.LocalMachine.OpenSubKey(registryPath, false))
+                    if (regKey != null)
+                    {
+                        // The cast throws for a missing or non-integer value; the catch turns that
+                        // into false with value left unchanged.
+                        value = (int)regKey.GetValue(registryKeyName);
+                        return true;
+                    }
             }
             catch (Exception)
             {

@@ -202,7 +202,7 @@ namespace DRALAREN.Tools
         public void GenerateCSVFile(DataTable dt, string filePath, bool doAppend)
         {
             StreamWriter sw = new StreamWriter(
-                filePath, doAppend, Encoding.ASCII);
+                filePath, doAppend, new UTF8Encoding(false));
             int numFields = dt.Columns.Count;
             int fieldNumber = 0;
             // The header line is written only for new files and only when a header row index is

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace DRALAREN.Tools
@@ -9,13 +10,13 @@ namespace DRALAREN.Tools
     {
         #region Xml SelectSingleNode Shortcuts
         /// <summary>
-        /// Null node yields 0 and false. Parsing uses the current culture, so "1.5" can fail where
-        /// the comma is the decimal separator.
+        /// Null node yields 0 and false. Parsing uses the invariant culture, so "1.5" reads the
+        /// same under every culture.
         /// </summary>
         public static bool GetValue(XmlNode node, out double T)
         {
             if (node != null)
-                return double.TryParse(node.InnerText, out T);
+                return double.TryParse(node.InnerText, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out T);
             T = 0;
             return false;
         }
@@ -137,7 +138,7 @@ namespace DRALAREN.Tools
                 // assumes an element.
                 XmlAttribute a = node.Attributes[attributeName];
                 if (a != null)
-                    return double.TryParse(a.Value, out T);
+                    return double.TryParse(a.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out T);
             }
             T = 0;
             return false;

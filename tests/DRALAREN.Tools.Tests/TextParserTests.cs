@@ -87,7 +87,7 @@ namespace DRALAREN.Tools.Tests
             DataTable dt = new DataTable();
             dt.Columns.Add("Id", typeof(string));
             dt.Columns.Add("Name", typeof(string));
-            dt.Rows.Add("1", "Ann");
+            dt.Rows.Add("1", "Zo\u00eb");
             string path = Path.Combine(m_folder, "out.csv");
             ITextParser parser = TextParserFactory.CreateTextParserFormat("csv");
             parser.SetHeaderRow(0);
@@ -98,7 +98,7 @@ namespace DRALAREN.Tools.Tests
             more.Rows.Add("2", "Bob");
             parser.GenerateCSVFile(more, path, true);
 
-            Assert.Equal(new[] { "Id,Name", "1,Ann", "2,Bob" }, File.ReadAllLines(path));
+            Assert.Equal(new[] { "Id,Name", "1,Zo\u00eb", "2,Bob" }, File.ReadAllLines(path));
             dt.Merge(more);
             string message;
             Assert.True(DataHelper.CompareDataTables(dt, parser.Parse(path), out message), message);

@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using Xunit;
 
@@ -35,6 +37,17 @@ namespace DRALAREN.Tools.Tests
             Assert.Equal("x", XmlWrapper.GetAttributeString(n, "s"));
             Assert.Equal(9, XmlWrapper.GetAttributeInt(n, "bad", 9));
             Assert.Equal("dflt", XmlWrapper.GetAttributeString(n, "missing", "dflt"));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1.5, XmlWrapper.GetValueDouble(n, "d", -1));
+                Assert.Equal(2.5, XmlWrapper.GetAttributeDouble(n, "d"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
 
             XmlNode child = XmlWrapper.AddElement(doc, n, "child", "");
             XmlWrapper.AddElement(doc, child, "leaf", "v");
