@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Resources;
-using T = System.Diagnostics.Trace;
 
 namespace DRALAREN.Tools
 {
@@ -91,7 +90,7 @@ namespace DRALAREN.Tools
                 m_lastError = string.Format("Error Handler Manager not initialized.  Error number {0}.", errorId);
             }
 
-            T.WriteLine(m_lastError);
+            Trace.WriteLine(m_lastError);
 
         }
 

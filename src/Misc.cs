@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using VB6 = System.Diagnostics.Trace;
 using System.Diagnostics;
 using System.Reflection;
 
@@ -22,11 +21,11 @@ namespace DRALAREN.Tools
             bool results = true;
             foreach (Process process in processes)
             {
-                VB6.WriteLine("MiscTools.KillProcesses - " + process.ProcessName);
+                Trace.WriteLine("MiscTools.KillProcesses - " + process.ProcessName);
                 process.Kill();
                 if (!process.WaitForExit(5000))
                 {
-                    VB6.WriteLine("MiscTools.KillProcesses FAILED - " + process.ProcessName);
+                    Trace.WriteLine("MiscTools.KillProcesses FAILED - " + process.ProcessName);
                     results = false;
                 }
             }

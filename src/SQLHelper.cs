@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using VB6=System.Diagnostics.Trace;
 
 namespace DRALAREN.Tools
 {
