@@ -35,13 +35,13 @@ namespace DRALAREN.Tools
 			int nMaxLabelWidth = 0;
             using (Graphics graphics = CreateGraphics())
                 foreach (string strLabel in arLabels)
-                    nMaxLabelWidth = (int)Math.Ceiling((float)Math.Max(nMaxLabelWidth, graphics.MeasureString(strLabel, Font).Width));
+                    nMaxLabelWidth = (int)Math.Ceiling(Math.Max(nMaxLabelWidth, graphics.MeasureString(strLabel, Font).Width));
             SuspendLayout();
             const int nLeftBorder = 8;
             const int nTopBorder = 8;
             const int nTextBoxLength = 240;
             int nCurrentTop = nTopBorder;
-            btnOK.Location = new Point(nLeftBorder + nMaxLabelWidth + 8 + 240 + 4, nCurrentTop);
+            btnOK.Location = new Point(nLeftBorder + nMaxLabelWidth + 8 + nTextBoxLength + 4, nCurrentTop);
             for (int i = 0; i < arLabels.Length; i++)
             {
                 Label label = new Label();
