@@ -131,9 +131,8 @@ namespace DRALAREN.Tools
 
         public object Execute(string methodName, object[] parameters)
         {
-            Assembly assembly = m_assembly;
             // The type name must match the namespace and class written into the generated source.
-            Type type = assembly.GetType("CodeGen.CodeGenLib");
+            Type type = m_assembly.GetType("CodeGen.CodeGenLib");
             MethodInfo method = type.GetMethod(methodName);
             try
             {

@@ -58,7 +58,6 @@ namespace DRALAREN.Tools
                 Match matchExpr = expr.Match(str);
                 if (matchExpr.Success)
                 {
-                    int i = 0;
                     while (matchExpr.Success)
                     {
                         GroupCollection gc = matchExpr.Groups;
@@ -72,7 +71,6 @@ namespace DRALAREN.Tools
                             }
                         }
                         matchExpr = matchExpr.NextMatch();
-                        i++;
                     }
                     return strList;
                 }
@@ -91,7 +89,6 @@ namespace DRALAREN.Tools
                 Match matchExpr = expr.Match(str);
                 if (matchExpr.Success)
                 {
-                    int i = 0;
                     while (matchExpr.Success)
                     {
                         GroupCollection gc = matchExpr.Groups;
@@ -102,7 +99,6 @@ namespace DRALAREN.Tools
                                 return cc[0].ToString();
                         }
                         matchExpr = matchExpr.NextMatch();
-                        i++;
                     }
                 }
             }
