@@ -250,18 +250,18 @@ namespace DRALAREN.Tools
             int numFields = fields.Length;
             for (int i = 0; i < numFields; i++)
             {
-                string headerRow;
+                string columnName;
                 // Field text becomes the column name only when header parsing is on; names must be
                 // unique or DataTable rejects them.
                 if ((GetHeaderRow() != TextParserParameters.NO_HEADER_ROW) && GetParseHeaderRow())
                 {
-                    headerRow = fields[i];
+                    columnName = fields[i];
                 }
                 else
                 {
-                    headerRow = "Column" + i.ToString();
+                    columnName = "Column" + i.ToString();
                 }
-                dt.Columns.Add(headerRow, typeof(string));
+                dt.Columns.Add(columnName, typeof(string));
             }
             return numFields;
         }
